@@ -41,9 +41,9 @@ namespace Plugin
                 Ixtano.Main.Run(subscriptions);
                 Log.Warning(
                     "Start project:{ProjectName}, version:{ReleaseVersion}, env:{ReleaseType}",
-                    "iiko-ixtano",
-                    "0.5.3",
-                    "dev");
+                    Consts.ProjectName,
+                    Consts.ReleaseVersion,
+                    Consts.ReleaseType);
             }
             catch (Exception e)
             {
@@ -64,13 +64,11 @@ namespace Plugin
         /// </summary>
         private static void InitializeLogger()
         {
-            var environment = "dev";
-            var release = "0.5.3";
             Log.Logger = new LoggerConfiguration()
-                         .Enrich.WithProperty("ProjectName", "iiko-ixtano")
-                         .Enrich.WithProperty("SourceName", "plugin")
-                         .Enrich.WithProperty("ReleaseVersion", release)
-                         .Enrich.WithProperty("ReleaseType", environment)
+                         .Enrich.WithProperty("ProjectName", Consts.ProjectName)
+                         .Enrich.WithProperty("SourceName", Consts.SourceName)
+                         .Enrich.WithProperty("ReleaseVersion", Consts.ReleaseVersion)
+                         .Enrich.WithProperty("ReleaseType", Consts.ReleaseType)
                          .WriteTo.Sentry(item =>
                          {
                              // Официальный DSN сервера сентри
@@ -78,16 +76,16 @@ namespace Plugin
                              item.SendDefaultPii = true;
                              item.StackTraceMode = Sentry.StackTraceMode.Enhanced;
                              item.MaxBreadcrumbs = 300;
-                             item.Environment = environment;
-                             item.Release = release;
+                             item.Environment = Consts.ReleaseType;
+                             item.Release = Consts.ReleaseVersion;
                              // Сообщения с таким уровнем и выше отправляются, как breadcrumb
                              item.MinimumBreadcrumbLevel = LogEventLevel.Information;
                              // Сообщения с таким уровнем и выше отправляются, как event
                              item.MinimumEventLevel = LogEventLevel.Warning;
-                             item.DefaultTags.Add("ProjectName", "iiko-ixtano");
-                             item.DefaultTags.Add("SourceName", "plugin");
-                             item.DefaultTags.Add("ReleaseVersion", release);
-                             item.DefaultTags.Add("ReleaseType", environment);
+                             item.DefaultTags.Add("ProjectName", Consts.ProjectName);
+                             item.DefaultTags.Add("SourceName", Consts.SourceName);
+                             item.DefaultTags.Add("ReleaseVersion", Consts.ReleaseVersion);
+                             item.DefaultTags.Add("ReleaseType", Consts.ReleaseType);
                              // Needs PluginContext.Operations; if getting the host terminal or
                              // restaurant throws, CreateLogger is never reached and the Serilog
                              // logger stays unset.
